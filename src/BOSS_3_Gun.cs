@@ -1,0 +1,60 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// A turret part with no health or fire of its own; it only turns toward the player.
+/// </summary>
+public class BOSS_3_Gun : MonoBehaviour
+{
+	private void Awake()
+	{
+		this.m_transform = base.transform;
+	}
+
+	private void Start()
+	{
+		this.transform_player = GameObject.FindGameObjectWithTag(Tags.player).transform;
+		base.StartCoroutine(this.threadRotation());
+	}
+
+	private IEnumerator threadRotation()
+	{
+		this.bTarget = true;
+		while (true)
+		{
+			if (this.bTarget)
+			{
+				Vector3 vector = this.m_transform.position - this.transform_player.position;
+				vector.Normalize();
+				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * 57.29578f - 90f);
+				this.bTarget = false;
+			}
+			else
+			{
+				Vector3 vector2 = this.m_transform.position - this.transform_player.position;
+				vector2.Normalize();
+				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * 57.29578f - 90f);
+				float num = this._angle2bullet.z - this.angle2bullet.z;
+				// The turn is limited to 0.3 degrees per frame after the first snap, and the
+				// difference is not wrapped at ±180.
+				num = Mathf.Clamp(num, -0.3f, 0.3f);
+				this._angle2bullet = this.angle2bullet + Vector3.forward * num;
+				this.angle2bullet = this._angle2bullet;
+			}
+			this.m_transform.rotation = Quaternion.Euler(this.angle2bullet);
+			yield return null;
+		}
+		yield break;
+	}
+
+	private bool bTarget;
+
+	private Transform m_transform;
+
+	private Transform transform_player;
+
+	private Vector3 angle2bullet = Vector3.zero;
+
+	private Vector3 _angle2bullet = Vector3.zero;
+}

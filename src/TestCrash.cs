@@ -1,0 +1,110 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Loading screen: clears pooled objects from the previous scene, then loads ManagerGame.SCENE_NAME
+/// asynchronously and draws progress.
+/// </summary>
+public class TestCrash : MonoBehaviour
+{
+	private AsyncOperation _asyn;
+
+	[SerializeField]
+	private Transform _loadingBar;
+
+	[SerializeField]
+	private Transform _endBar;
+
+	[SerializeField]
+	private Transform _bugLoading;
+
+	/// <summary>
+	/// Static so it survives scene loads; only the very first loading screen forces the target
+	/// scene to "Home".
+	/// </summary>
+	public static bool firstScene = true;
+
+	private void Awake()
+	{ 
+		if (TestCrash.firstScene)
+		{
+			ManagerGame.SCENE_NAME = "Home";
+			TestCrash.firstScene = false;
+		}
+	}
+
+	private void Start()
+	{
+		// Resets any slow motion left from a boss death so the next scene starts at normal speed.
+		Time.timeScale = 1f;
+		Time.fixedDeltaTime = 0.02f;
+		base.StartCoroutine(this.LoadingHome());
+		this.CollectGameobject();
+	}
+
+	private void Update()
+	{
+		// AsyncOperation.progress tops out at 0.9 until activation, so the bar reaches about 90%
+		// width before the scene swaps.
+		this._loadingBar.localScale = new Vector3(this._asyn.progress, 1f, 1f);
+		this._bugLoading.position = this._endBar.position;
+	}
+
+	private IEnumerator LoadingHome()
+	{
+		this._asyn = SceneManager.LoadSceneAsync(ManagerGame.SCENE_NAME);
+		// Setting _asyn before the first yield matters: StartCoroutine runs to the yield at once,
+		// so _asyn exists before the first Update reads it.
+		yield return null;
+	}
+
+	/// <summary>
+	/// Returns pooled objects by tag so they are not left active when the pool is reused after the
+	/// load.
+	/// </summary>
+	private void CollectGameobject()
+	{
+		GameObject[] array = GameObject.FindGameObjectsWithTag(Tags.chicken);
+		for (int i = 0; i < array.Length; i++)
+		{
+			SimplePool.Despawn(array[i]);
+		}
+		array = GameObject.FindGameObjectsWithTag(Tags.coin);
+		for (int j = 0; j < array.Length; j++)
+		{
+			SimplePool.Despawn(array[j]);
+		}
+		array = GameObject.FindGameObjectsWithTag(Tags.bullet_player);
+		for (int k = 0; k < array.Length; k++)
+		{
+			SimplePool.Despawn(array[k]);
+		}
+		array = GameObject.FindGameObjectsWithTag(Tags.bullet_ice_player);
+		for (int l = 0; l < array.Length; l++)
+		{
+			SimplePool.Despawn(array[l]);
+		}
+		array = GameObject.FindGameObjectsWithTag(Tags.bullet_sin_player);
+		for (int m = 0; m < array.Length; m++)
+		{
+			SimplePool.Despawn(array[m]);
+		}
+		array = GameObject.FindGameObjectsWithTag(Tags.laser_player);
+		for (int n = 0; n < array.Length; n++)
+		{
+			SimplePool.Despawn(array[n]);
+		}
+		array = GameObject.FindGameObjectsWithTag(Tags.bulletenemy);
+		for (int num = 0; num < array.Length; num++)
+		{
+			SimplePool.Despawn(array[num]);
+		}
+		array = GameObject.FindGameObjectsWithTag("explorebullet");
+		for (int num2 = 0; num2 < array.Length; num2++)
+		{
+			SimplePool.Despawn(array[num2]);
+		}
+	}
+    }
