@@ -235,7 +235,7 @@ public static class Play
     }
 
     /// <summary>Fires at the target every so often until it is gone, with all five kinds in turn or Bullet1 alone.</summary>
-    static void Down(GameObject target, bool allKinds, float every)
+    public static void Down(GameObject target, bool allKinds, float every)
     {
         Print($"the player fires at {target.name}");
         for (float limit = clock + 120; target.activeSelf && clock < limit;)

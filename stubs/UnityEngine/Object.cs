@@ -120,12 +120,15 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the method of that name, public or private, on each script of an active object.</summary>
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName) => Message(methodName);
+        public void SendMessage(string methodName, object value) => Message(methodName, value);
+
+        void Message(string methodName, params object[] args)
         {
             if (!activeInHierarchy) return;
             foreach (Component component in components.ToArray())
             {
-                if (component is MonoBehaviour behaviour) Engine.Call(behaviour, methodName);
+                if (component is MonoBehaviour behaviour) Engine.Call(behaviour, methodName, args);
             }
         }
 

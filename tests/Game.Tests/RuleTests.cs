@@ -67,7 +67,7 @@ public class RuleTests
 
     static void Down(GameObject part)
     {
-        for (int shot = 0; part.activeSelf && shot < 100; shot++) Play.Fire(part, 0);
+        Play.Down(part, false, 0.05f);
         Assert.False(part.activeSelf);
     }
 
