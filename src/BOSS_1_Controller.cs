@@ -74,9 +74,7 @@ public class BOSS_1_Controller : MonoBehaviour
                 pos_x = -pos_x;
                 target_point = new Vector3(pos_x, 2.5f, 0);
             }
-            // Uses fixedDeltaTime in a per-frame loop, so the speed per second depends on frame
-            // rate.
-            m_transform.position = Vector3.MoveTowards(m_transform.position, target_point, moveSpeed * Time.fixedDeltaTime);
+            m_transform.position = Vector3.MoveTowards(m_transform.position, target_point, moveSpeed * Time.deltaTime);
             yield return null;
         }
     }
@@ -96,7 +94,7 @@ public class BOSS_1_Controller : MonoBehaviour
         // approach.
         while (Vector3.Distance(m_transform.position, target_point) > 0.2f)
         {
-            m_transform.position = Vector3.Lerp(m_transform.position, target_point, moveSpeed * Time.fixedDeltaTime);
+            m_transform.position = Vector3.Lerp(m_transform.position, target_point, moveSpeed * Time.deltaTime);
             yield return null;
         }
 

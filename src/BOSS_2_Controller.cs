@@ -130,7 +130,7 @@ public class BOSS_2_Controller : MonoBehaviour
                 pos_x = -pos_x;
                 target_point = new Vector3(pos_x, 2.5f, 0);
             }
-            m_transform.position = Vector3.MoveTowards(m_transform.position, target_point, moveSpeed * Time.fixedDeltaTime);
+            m_transform.position = Vector3.MoveTowards(m_transform.position, target_point, moveSpeed * Time.deltaTime);
             yield return null;
         }
     }
@@ -144,7 +144,7 @@ public class BOSS_2_Controller : MonoBehaviour
         while (Vector3.Distance(m_transform.position, target_point) > 0.2f)
         {
             // moveSpeed is 1 here during entry, so the approach is slower than boss 1's 1.5.
-            m_transform.position = Vector3.Lerp(m_transform.position, target_point, moveSpeed * Time.fixedDeltaTime);
+            m_transform.position = Vector3.Lerp(m_transform.position, target_point, moveSpeed * Time.deltaTime);
             yield return null;
         }
     }

@@ -29,8 +29,7 @@ public class BOSS_3_Controller : MonoBehaviour
 		base.Invoke("RestoreColor", 0.2f);
 		this.Health -= damage;
 		this.healthBar.value = (float)this.Health;
-		// Strictly below zero, so a hit that leaves Health at exactly 0 does not kill the core.
-		if (this.Health < 0 && !this.isDead)
+		if (this.Health <= 0 && !this.isDead)
 		{
 			// Pause is disabled before SlowMotion so the death sequence cannot be paused midway.
 			this._player.timeManager.DisablePause();
@@ -113,9 +112,7 @@ public class BOSS_3_Controller : MonoBehaviour
 				pos_x = -pos_x;
 				this.target_point = new Vector3(pos_x, 2f, 0f);
 			}
-			// Uses fixedDeltaTime inside a per-frame loop, so the speed follows frame rate and not
-			// real time.
-			this._transform.position = Vector3.MoveTowards(this._transform.position, this.target_point, this.moveSpeed * Time.fixedDeltaTime);
+			this._transform.position = Vector3.MoveTowards(this._transform.position, this.target_point, this.moveSpeed * Time.deltaTime);
 			yield return null;
 		}
 		yield break;
@@ -134,7 +131,7 @@ public class BOSS_3_Controller : MonoBehaviour
 
 	private IEnumerator threadAppear()
 	{
-		// Starts off screen at y = 8 and eases toward y = 2 for 2 s. Lerp by speed times step
+		// Starts off screen at y = 8 and eases toward y = 2 for 2 s. Lerp by speed times frame time
 		// gives a fast start and a slow finish.
 		this._transform.position = new Vector2(0f, 8f);
 		this.target_point = new Vector3(0f, 2f, 0f);
@@ -142,7 +139,7 @@ public class BOSS_3_Controller : MonoBehaviour
 		while (timeMove > 0f)
 		{
 			timeMove -= Time.deltaTime;
-			this._transform.position = Vector3.Lerp(this._transform.position, this.target_point, this.moveSpeed * Time.fixedDeltaTime);
+			this._transform.position = Vector3.Lerp(this._transform.position, this.target_point, this.moveSpeed * Time.deltaTime);
 			yield return null;
 		}
 		yield break;
@@ -162,7 +159,7 @@ public class BOSS_3_Controller : MonoBehaviour
 
 	/// <summary>
 	/// true: a turret died, so the core opens if every fire point is inactive. false: if fire
-	/// points 1 and 2 are both gone, turrets 3 and 4 are enabled.
+	/// points 1 and 2 are both gone, turrets 3 and 4 are enabled, once only.
 	/// </summary>
 	public void activeFinalState(bool value)
 	{
@@ -175,8 +172,9 @@ public class BOSS_3_Controller : MonoBehaviour
 				this.bFinal = true;
 			}
 		}
-		else if (!this.fire_points[1].activeSelf && !this.fire_points[2].activeSelf)
+		else if (!this.bLastGuns && !this.fire_points[1].activeSelf && !this.fire_points[2].activeSelf)
 		{
+			this.bLastGuns = true;
 			this.fire_points[3].SetActive(true);
 			this.fire_points[4].SetActive(true);
 		}
@@ -194,6 +192,8 @@ public class BOSS_3_Controller : MonoBehaviour
 	private Transform _transform;
 
 	private bool isDead;
+
+	private bool bLastGuns;
 
 	public GameObject[] fire_points;
 

@@ -126,6 +126,11 @@ public class BOSS_3_Manager : MonoBehaviour
             // StopAllCoroutines also ends the movement and shooting loops. SpawnExplosion is
             // started after it so that it survives.
             StopAllCoroutines();
+            // A laser sweep that StopAllCoroutines cuts short would leave its lasers on.
+            laserCollider1.SetActive(false);
+            laserCollider2.SetActive(false);
+            particleLaser1.gameObject.SetActive(false);
+            particleLaser2.gameObject.SetActive(false);
             SoundManager.Stop(Tags.audio_machinegun);
             SoundManager.Stop(Tags.audio_weap_apear);
             SoundManager.Play(Tags.audio_explosionboss);
@@ -185,7 +190,7 @@ public class BOSS_3_Manager : MonoBehaviour
         target_point = new Vector3(0, 2.5f, 0);
         while (Vector3.Distance(m_transform.position, target_point) > 0.2f)
         {
-            m_transform.position = Vector3.Lerp(m_transform.position, target_point, moveSpeed * Time.fixedDeltaTime);
+            m_transform.position = Vector3.Lerp(m_transform.position, target_point, moveSpeed * Time.deltaTime);
             yield return null;
         }
     }
@@ -205,7 +210,7 @@ public class BOSS_3_Manager : MonoBehaviour
                 pos_x = -pos_x;
                 target_point = new Vector3(pos_x, 2.5f, 0);
             }
-            m_transform.position = Vector3.MoveTowards(m_transform.position, target_point, moveSpeed * Time.fixedDeltaTime);
+            m_transform.position = Vector3.MoveTowards(m_transform.position, target_point, moveSpeed * Time.deltaTime);
             yield return null;
         }
     }
@@ -243,11 +248,11 @@ public class BOSS_3_Manager : MonoBehaviour
         var main2_1 = particleLaser2.main;
         var main2_2 = child_particleLaser2.main;
         // Sweeps both lasers from the left-corner angle to the right-corner angle at 15 degrees
-        // per step-time. Particle startRotation is in radians with the opposite sign, which is why
+        // per second. Particle startRotation is in radians with the opposite sign, which is why
         // it is negated.
         while (Vector3.Distance(originRotate, targetRotate) > 0.2f)
         {
-            originRotate = Vector3.MoveTowards(originRotate, targetRotate, 15f * Time.fixedDeltaTime);
+            originRotate = Vector3.MoveTowards(originRotate, targetRotate, 15f * Time.deltaTime);
             pointLaser1.rotation = Quaternion.Euler(originRotate);
             pointLaser2.rotation = Quaternion.Euler(originRotate);
             //

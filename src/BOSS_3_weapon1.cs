@@ -48,7 +48,7 @@ public class BOSS_3_weapon1 : MonoBehaviour
 		base.Invoke("RestoreColor", 0.2f);
 		// Health is not guarded by a dead flag, but deactivating the object stops any further
 		// trigger calls.
-		if (this.Health < 0)
+		if (this.Health <= 0)
 		{
 			SoundManager.Play(Tags.audio_explosionenemy);
 			// Deactivation must come before activeFinalState(true), because checkFinal looks at
@@ -117,9 +117,8 @@ public class BOSS_3_weapon1 : MonoBehaviour
 				Vector3 vector2 = this._transform.position - this._transformPlayer.position;
 				vector2.Normalize();
 				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * 57.29578f - 90f);
-				// This is a raw difference with no wrap at ±180, so near that seam the turret can
-				// turn the long way.
-				float num = this._angle2bullet.z - this.angle2bullet.z;
+				// DeltaAngle wraps the difference at ±180, so the turret turns the short way.
+				float num = Mathf.DeltaAngle(this.angle2bullet.z, this._angle2bullet.z);
 				num = Mathf.Clamp(num, -0.3f, 0.3f);
 				this._angle2bullet = this.angle2bullet + Vector3.forward * num;
 				this.angle2bullet = this._angle2bullet;

@@ -25,7 +25,7 @@ public class BOSS_3_weapon2 : MonoBehaviour
 		this.healthBar.value = (float)this.Health;
 		this._sprite.color = this._color;
 		base.Invoke("RestoreColor", 0.2f);
-		if (this.Health < 0)
+		if (this.Health <= 0)
 		{
 			SoundManager.Play(Tags.audio_explosionenemy);
 			// activeFinalState(false) only opens turrets 3 and 4 once this and its twin are both

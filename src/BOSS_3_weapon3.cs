@@ -27,7 +27,7 @@ public class BOSS_3_weapon3 : MonoBehaviour
 		this.healthBar.value = (float)this.Health;
 		this._sprite.color = this._color;
 		base.Invoke("RestoreColor", 0.2f);
-		if (this.Health < 0)
+		if (this.Health <= 0)
 		{
 			SoundManager.Play(Tags.audio_explosionenemy);
 			// Deactivation comes before notifying the controller, because its checks read

@@ -13,6 +13,7 @@ public class BOSS_4_Controller : MonoBehaviour {
 	private int Health = 2000;
 	private Vector3 target_point = Vector3.up * 5;
 	private bool bFinal,isDead;
+    private bool bLastGuns;
 
   
 
@@ -67,8 +68,7 @@ public class BOSS_4_Controller : MonoBehaviour {
 
         healthBar.value = Health;
 
-        // The check is strictly below zero, so reaching exactly 0 health does not kill.
-        if (Health < 0 && !isDead)
+        if (Health <= 0 && !isDead)
         {
             // Pause is turned off before the slow-motion death so the win sequence is not
             // interrupted.
@@ -188,19 +188,22 @@ public class BOSS_4_Controller : MonoBehaviour {
     }
 
     /// <summary>
-    /// false is sent by a destroyed normal gun and may reveal guns 4 and 5. true checks whether all
-    /// six are gone before exposing the core.
+    /// false is sent by a destroyed normal gun and may reveal guns 4 and 5, once only. Both check
+    /// whether all six are gone before exposing the core.
     /// </summary>
     public void activeFinalState(bool value)
     {
         if(!value)
         {
-            if (!(fire_points[0].activeSelf) && !(fire_points[1].activeSelf) ||
-                 !(fire_points[2].activeSelf) && !(fire_points[3].activeSelf))
+            if (!bLastGuns && (!(fire_points[0].activeSelf) && !(fire_points[1].activeSelf) ||
+                 !(fire_points[2].activeSelf) && !(fire_points[3].activeSelf)))
             {
+                bLastGuns = true;
                 fire_points[4].SetActive(true);
                 fire_points[5].SetActive(true);
             }
+            // Guns 4 and 5 may already be gone, so a normal gun can be the last of the six.
+            activeFinalState(true);
         }else
         {
             if (!(fire_points[0].activeSelf) && !(fire_points[1].activeSelf) &&

@@ -41,9 +41,9 @@ public class BOSS_4_GunNormal_1 : MonoBehaviour {
 
         _sprite.color = _color;
         Invoke("RestoreColor", 0.2f);
-        // Death is at strictly below zero. The object is deactivated before the controller is
+        // Death is at zero or below. The object is deactivated before the controller is
         // told, because the controller reads activeSelf on each gun.
-        if (Health < 0)
+        if (Health <= 0)
         {
             SoundManager.Play(Tags.audio_explosionenemy);
             gameObject.SetActive(false);

@@ -48,7 +48,7 @@ public class BOSS_4_GunNormal_2 : MonoBehaviour {
         Invoke("RestoreColor", 0.2f);
         // Deactivating first makes activeSelf false when activeFinalState(false) checks whether
         // guns 4 and 5 should appear.
-        if (Health < 0)
+        if (Health <= 0)
         {
             SoundManager.Play(Tags.audio_explosionenemy);
             gameObject.SetActive(false);

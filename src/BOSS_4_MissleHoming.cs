@@ -47,7 +47,7 @@ public class BOSS_4_MissleHoming : MonoBehaviour {
 
         _sprite.color = _color;
         Invoke("RestoreColor", 0.2f);
-        if (Health < 0)
+        if (Health <= 0)
         {
             SoundManager.Play(Tags.audio_explosionenemy);
             gameObject.SetActive(false);

@@ -68,7 +68,7 @@ public class BOSS_5_Controller : MonoBehaviour {
 
         // isDead keeps repeated hits during the 3.5 s death sequence from restarting slow motion,
         // sound and the win timer.
-        if(Health < 0 &&!isDead) {
+        if(Health <= 0 &&!isDead) {
             _player.timeManager.DisablePause();
             isDead = true;
             SoundManager.Play(Tags.audio_explosionboss);

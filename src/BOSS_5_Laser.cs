@@ -54,7 +54,7 @@ public class BOSS_5_Laser : MonoBehaviour {
         _sprite.color = _color;
         Invoke("RestoreColor", .2f);
         // Dying turret deactivates itself first; the remaining calls still run in this method.
-        if (Health < 0) {
+        if (Health <= 0) {
             SoundManager.Play(Tags.audio_explosionenemy);
             gameObject.SetActive(false);
             myController.activeFinalState(true);

@@ -34,7 +34,7 @@ public class BOSS_5_MissleHoming : MonoBehaviour {
         healthBar.value = Health;
         _sprite.color = _color;
         Invoke("RestoreColor", .2f);
-        if (Health < 0) {
+        if (Health <= 0) {
             SoundManager.Play(Tags.audio_explosionenemy);
             gameObject.SetActive(false);
             myController.activeFinalState(false);

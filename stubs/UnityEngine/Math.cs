@@ -108,6 +108,8 @@ namespace UnityEngine
 
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        /// <summary>The shortest turn from current to target, in -180..180 degrees.</summary>
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
     }
 
     public static class Random

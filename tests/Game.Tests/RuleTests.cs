@@ -72,7 +72,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Hidden_guns_come_out_only_when_their_pair_has_fallen()
+    public void Hidden_guns_come_out_only_when_their_pair_has_fallen_and_only_once()
     {
         GameObject[] boss3 = Scenes.Boss3().fire_points;
         Engine.Run(3);
@@ -81,14 +81,25 @@ public class RuleTests
         Assert.False(boss3[3].activeSelf || boss3[4].activeSelf);
         Down(boss3[2]);
         Assert.True(boss3[3].activeSelf && boss3[4].activeSelf);
+        boss3 = Scenes.Boss3().fire_points;
+        Engine.Run(3);
+        foreach (GameObject part in boss3.Skip(1)) Down(part);
+        Down(GameObject.Find("BOSS_3_weapon3"));
+        Assert.False(boss3[3].activeSelf || boss3[4].activeSelf);
 
-        GameObject[] boss4 = Scenes.Boss4().fire_points;
+        BOSS_4_Controller core4 = Scenes.Boss4();
+        GameObject[] boss4 = core4.fire_points;
         Engine.Run(3);
         Down(boss4[0]);
         Down(boss4[2]);
         Assert.False(boss4[4].activeSelf || boss4[5].activeSelf);
         Down(boss4[3]);
         Assert.True(boss4[4].activeSelf && boss4[5].activeSelf);
+        Down(boss4[4]);
+        Down(boss4[5]);
+        Down(boss4[1]);
+        Assert.False(boss4[4].activeSelf || boss4[5].activeSelf);
+        Assert.True(core4.healthBar.gameObject.activeSelf);
 
         BOSS_5_Controller boss5 = Scenes.Boss5();
         Engine.Run(3);
@@ -123,7 +134,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Boss3_manager_changes_stage_below_25000_and_18000_at_once_and_stops_shooting_at_death()
+    public void Boss3_manager_changes_stage_below_25000_and_18000_at_once_and_stops_shooting_and_its_lasers_at_death()
     {
         BOSS_3_Manager boss = Scenes.Boss3Stage();
         HealthBossManager health = boss.GetComponent<HealthBossManager>();
@@ -133,10 +144,11 @@ public class RuleTests
         health.DecreaseHealthBoss(8000);
         Assert.Equal(60, GameObject.FindGameObjectsWithTag(Tags.coin).Length);
         Assert.True(boss.electricEffect.activeSelf);
-        Engine.Run(20);
+        for (int frame = 0; frame < 20 * 60 && !boss.laserCollider1.activeSelf; frame++) Engine.Frame(1f / 60);
         Assert.True(Tally.counts["Bullet_tail"] > 0);
         health.DecreaseHealthBoss(17000);
         Engine.Run(2);
+        Assert.False(boss.laserCollider1.activeSelf || boss.laserCollider2.activeSelf || boss.particleLaser1.gameObject.activeSelf);
         int fired = Tally.counts.Where(count => count.Key.StartsWith("Bullet")).Sum(count => count.Value);
         Engine.Run(10);
         Assert.Equal(fired, Tally.counts.Where(count => count.Key.StartsWith("Bullet")).Sum(count => count.Value));
