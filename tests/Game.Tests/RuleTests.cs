@@ -145,6 +145,7 @@ public class RuleTests
         Assert.Equal(60, GameObject.FindGameObjectsWithTag(Tags.coin).Length);
         Assert.True(boss.electricEffect.activeSelf);
         for (int frame = 0; frame < 20 * 60 && !boss.laserCollider1.activeSelf; frame++) Engine.Frame(1f / 60);
+        Assert.True(boss.laserCollider1.activeSelf);
         Assert.True(Tally.counts["Bullet_tail"] > 0);
         health.DecreaseHealthBoss(17000);
         Engine.Run(2);
