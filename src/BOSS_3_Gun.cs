@@ -27,14 +27,14 @@ public class BOSS_3_Gun : MonoBehaviour
 			{
 				Vector3 vector = this.m_transform.position - this.transform_player.position;
 				vector.Normalize();
-				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * 57.29578f - 90f);
+				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg - 90f);
 				this.bTarget = false;
 			}
 			else
 			{
 				Vector3 vector2 = this.m_transform.position - this.transform_player.position;
 				vector2.Normalize();
-				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * 57.29578f - 90f);
+				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * Mathf.Rad2Deg - 90f);
 				float num = this._angle2bullet.z - this.angle2bullet.z;
 				// The turn is limited to 0.3 degrees per frame after the first snap, and the
 				// difference is not wrapped at ±180.

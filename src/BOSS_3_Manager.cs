@@ -224,10 +224,9 @@ public class BOSS_3_Manager : MonoBehaviour
         Vector3 angle2point_2 = pointLaser1.position - new Vector3(5 *  Camera.main.aspect, -5, 0);
        
        
-        // 57.29578 converts radians to degrees. The -90 turns an Atan2 angle measured from +x into
-        // a rotation of the sprite's up axis.
-        Vector3 originRotate = new Vector3(0, 0, Mathf.Atan2(angle2point.y, angle2point.x) * 57.29578f - 90);
-        Vector3 targetRotate = new Vector3(0, 0, Mathf.Atan2(angle2point_2.y, angle2point_2.x) * 57.29578f - 90);
+        // The -90 turns an Atan2 angle measured from +x into a rotation of the sprite's up axis.
+        Vector3 originRotate = new Vector3(0, 0, Mathf.Atan2(angle2point.y, angle2point.x) * Mathf.Rad2Deg - 90);
+        Vector3 targetRotate = new Vector3(0, 0, Mathf.Atan2(angle2point_2.y, angle2point_2.x) * Mathf.Rad2Deg - 90);
 
         parLaser1.SetActive(true);
         parLaser2.SetActive(true);

@@ -109,14 +109,14 @@ public class BOSS_3_weapon1 : MonoBehaviour
 				vector.Normalize();
 				// Subtracting 90 degrees turns the sprite's up axis to face away from the player
 				// along the offset vector.
-				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * 57.29578f - 90f);
+				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg - 90f);
 				this.bTarget = false;
 			}
 			else
 			{
 				Vector3 vector2 = this._transform.position - this._transformPlayer.position;
 				vector2.Normalize();
-				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * 57.29578f - 90f);
+				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * Mathf.Rad2Deg - 90f);
 				// DeltaAngle wraps the difference at ±180, so the turret turns the short way.
 				float num = Mathf.DeltaAngle(this.angle2bullet.z, this._angle2bullet.z);
 				num = Mathf.Clamp(num, -0.3f, 0.3f);
