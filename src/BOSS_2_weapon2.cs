@@ -73,17 +73,17 @@ public class BOSS_2_weapon2 : MonoBehaviour
 		// 27 shots over about 2.7 s.
 		for (int i = -4; i < 5; i++)
 		{
-			this.Shoot((float)(i * this.corner));
+			this.Shoot(i * this.corner);
 			yield return delay;
 		}
 		for (int i = 4; i > -5; i--)
 		{
-			this.Shoot((float)(i * this.corner));
+			this.Shoot(i * this.corner);
 			yield return delay;
 		}
 		for (int i = -4; i < 5; i++)
 		{
-			this.Shoot((float)(i * this.corner));
+			this.Shoot(i * this.corner);
 			yield return delay;
 		}
 		yield break;

@@ -10,8 +10,8 @@ public class BOSS_3_Controller : MonoBehaviour
 	private void Awake()
 	{
 		this._transform = base.transform;
-		this.healthBar.maxValue = (float)this.Health;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.maxValue = this.Health;
+		this.healthBar.value = this.Health;
 		// Kept false until checkFinal passes; OnTriggerEnter2D ignores all hits while false.
 		this.bFinal = false;
 		base.StartCoroutine(this.beginBoss());
@@ -28,7 +28,7 @@ public class BOSS_3_Controller : MonoBehaviour
 		this._sprite.color = this._color;
 		base.Invoke("RestoreColor", 0.2f);
 		this.Health -= damage;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.value = this.Health;
 		if (this.Health <= 0 && !this.isDead)
 		{
 			// Pause is disabled before SlowMotion so the death sequence cannot be paused midway.

@@ -12,8 +12,8 @@ public class BOSS_3_weapon1 : MonoBehaviour
 	private void Awake()
 	{
 		this._transform = base.transform;
-		this.healthBar.maxValue = (float)this.Health;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.maxValue = this.Health;
+		this.healthBar.value = this.Health;
 	}
 
 	/// <summary>
@@ -43,7 +43,7 @@ public class BOSS_3_weapon1 : MonoBehaviour
 	private void DecreaseHealth(int damage)
 	{
 		this.Health -= damage;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.value = this.Health;
 		this._sprite.color = this._color;
 		base.Invoke("RestoreColor", 0.2f);
 		// Health is not guarded by a dead flag, but deactivating the object stops any further

@@ -9,8 +9,8 @@ public class BOSS_3_weapon2 : MonoBehaviour
 {
 	private void Awake()
 	{
-		this.healthBar.maxValue = (float)this.Health;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.maxValue = this.Health;
+		this.healthBar.value = this.Health;
 	}
 
 	private void Start()
@@ -22,7 +22,7 @@ public class BOSS_3_weapon2 : MonoBehaviour
 	private void DecreaseHealth(int damage)
 	{
 		this.Health -= damage;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.value = this.Health;
 		this._sprite.color = this._color;
 		base.Invoke("RestoreColor", 0.2f);
 		if (this.Health <= 0)

@@ -9,8 +9,8 @@ public class BOSS_3_weapon3 : MonoBehaviour
 {
 	private void Awake()
 	{
-		this.healthBar.maxValue = (float)this.Health;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.maxValue = this.Health;
+		this.healthBar.value = this.Health;
 		// The fire point is child index 1, so the prefab's child order must keep it there.
 		this._FirePoint = base.transform.GetChild(1);
 	}
@@ -24,7 +24,7 @@ public class BOSS_3_weapon3 : MonoBehaviour
 	private void DecreaseHealth(int damage)
 	{
 		this.Health -= damage;
-		this.healthBar.value = (float)this.Health;
+		this.healthBar.value = this.Health;
 		this._sprite.color = this._color;
 		base.Invoke("RestoreColor", 0.2f);
 		if (this.Health <= 0)
