@@ -48,7 +48,6 @@ public class BOSS_2_weapon2 : MonoBehaviour
 		yield return new WaitForSeconds(0.05f);
 		base.gameObject.SetActive(false);
 		this.myController.activeFinalState();
-		yield break;
 	}
 
 	private void RestoreColor()
@@ -63,7 +62,6 @@ public class BOSS_2_weapon2 : MonoBehaviour
 		yield return base.StartCoroutine(this.threadShoot_Curve());
 		yield return new WaitForSeconds(5f);
 		base.StartCoroutine(this.Shooting_wave());
-		yield break;
 	}
 
 	private IEnumerator threadShoot_Curve()
@@ -86,7 +84,6 @@ public class BOSS_2_weapon2 : MonoBehaviour
 			this.Shoot(i * this.corner);
 			yield return delay;
 		}
-		yield break;
 	}
 
 	private void Shoot(float rotate)

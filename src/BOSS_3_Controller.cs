@@ -83,7 +83,6 @@ public class BOSS_3_Controller : MonoBehaviour
 		SimplePool.Spawn(this.prefab_explosion, this._transform.position, Quaternion.identity);
 		yield return new WaitForSeconds(2f);
 		base.gameObject.SetActive(false);
-		yield break;
 	}
 
 	private void NextLevel()
@@ -115,7 +114,6 @@ public class BOSS_3_Controller : MonoBehaviour
 			this._transform.position = Vector3.MoveTowards(this._transform.position, this.target_point, this.moveSpeed * Time.deltaTime);
 			yield return null;
 		}
-		yield break;
 	}
 
 	/// <summary>
@@ -126,7 +124,6 @@ public class BOSS_3_Controller : MonoBehaviour
 	{
 		yield return this.threadAppear();
 		yield return this.threadChangePosition();
-		yield break;
 	}
 
 	private IEnumerator threadAppear()
@@ -142,7 +139,6 @@ public class BOSS_3_Controller : MonoBehaviour
 			this._transform.position = Vector3.Lerp(this._transform.position, this.target_point, this.moveSpeed * Time.deltaTime);
 			yield return null;
 		}
-		yield break;
 	}
 
 	private bool checkFinal()

@@ -45,7 +45,6 @@ public class BOSS_3_Gun : MonoBehaviour
 			this.m_transform.rotation = Quaternion.Euler(this.angle2bullet);
 			yield return null;
 		}
-		yield break;
 	}
 
 	private bool bTarget;

@@ -126,7 +126,6 @@ public class BOSS_3_weapon1 : MonoBehaviour
 			this._transform.rotation = Quaternion.Euler(this.angle2bullet);
 			yield return null;
 		}
-		yield break;
 	}
 
 	private IEnumerator shooting_wave()
@@ -148,7 +147,6 @@ public class BOSS_3_weapon1 : MonoBehaviour
 		this._muzzleParticle.Stop();
 		yield return new WaitForSeconds(2.5f);
 		base.StartCoroutine(this.shooting_wave());
-		yield break;
 	}
 
 	private void Shoot(Quaternion rotation)

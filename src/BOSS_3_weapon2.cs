@@ -86,7 +86,6 @@ public class BOSS_3_weapon2 : MonoBehaviour
 			this.fire_point.rotation = Quaternion.Euler(0f, 0f, z);
 			yield return null;
 		}
-		yield break;
 	}
 
 	private IEnumerator circleShoot()
@@ -102,7 +101,6 @@ public class BOSS_3_weapon2 : MonoBehaviour
 		}
 		yield return new WaitForSeconds(5f);
 		base.StartCoroutine(this.circleShoot());
-		yield break;
 	}
 
 	public Slider healthBar;

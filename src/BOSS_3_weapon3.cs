@@ -78,12 +78,11 @@ public class BOSS_3_weapon3 : MonoBehaviour
 	private IEnumerator threadShootMissle()
 	{
 		// The first missile fires at once in Start, with no warm-up delay.
-		for (;;)
+		while (true)
 		{
 			this.ShootMissle();
 			yield return new WaitForSeconds(6f);
 		}
-		yield break;
 	}
 
 	private void ShootMissle()
