@@ -57,9 +57,9 @@ public class BOSS_3_Controller : MonoBehaviour
 		}
 		if (_object.CompareTag(Tags.rocket_player) && this.bFinal)
 		{
-			Missile component = _object.GetComponent<Missile>();
-			this.DecreaseHealth(component.Damage);
-			component.TriggerEnemy();
+			Missile missile = _object.GetComponent<Missile>();
+			this.DecreaseHealth(missile.Damage);
+			missile.TriggerEnemy();
 		}
 		if (_object.CompareTag(Tags.bullet_ice_player) && this.bFinal)
 		{

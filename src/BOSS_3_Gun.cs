@@ -25,21 +25,21 @@ public class BOSS_3_Gun : MonoBehaviour
 		{
 			if (this.bTarget)
 			{
-				Vector3 vector = this.m_transform.position - this.transform_player.position;
-				vector.Normalize();
-				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg - 90f);
+				Vector3 angle2point = this.m_transform.position - this.transform_player.position;
+				angle2point.Normalize();
+				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(angle2point.y, angle2point.x) * Mathf.Rad2Deg - 90f);
 				this.bTarget = false;
 			}
 			else
 			{
-				Vector3 vector2 = this.m_transform.position - this.transform_player.position;
-				vector2.Normalize();
-				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * Mathf.Rad2Deg - 90f);
-				float num = this._angle2bullet.z - this.angle2bullet.z;
+				Vector3 angle2point = this.m_transform.position - this.transform_player.position;
+				angle2point.Normalize();
+				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(angle2point.y, angle2point.x) * Mathf.Rad2Deg - 90f);
+				float turn = this._angle2bullet.z - this.angle2bullet.z;
 				// The turn is limited to 0.3 degrees per frame after the first snap, and the
 				// difference is not wrapped at ±180.
-				num = Mathf.Clamp(num, -0.3f, 0.3f);
-				this._angle2bullet = this.angle2bullet + Vector3.forward * num;
+				turn = Mathf.Clamp(turn, -0.3f, 0.3f);
+				this._angle2bullet = this.angle2bullet + Vector3.forward * turn;
 				this.angle2bullet = this._angle2bullet;
 			}
 			this.m_transform.rotation = Quaternion.Euler(this.angle2bullet);

@@ -73,9 +73,9 @@ public class BOSS_3_weapon1 : MonoBehaviour
 		}
 		if (_object.CompareTag(Tags.rocket_player))
 		{
-			Missile component = _object.GetComponent<Missile>();
-			this.DecreaseHealth(component.Damage);
-			component.TriggerEnemy();
+			Missile missile = _object.GetComponent<Missile>();
+			this.DecreaseHealth(missile.Damage);
+			missile.TriggerEnemy();
 		}
 		if (_object.CompareTag(Tags.bullet_ice_player))
 		{
@@ -105,22 +105,22 @@ public class BOSS_3_weapon1 : MonoBehaviour
 		{
 			if (this.bTarget)
 			{
-				Vector3 vector = this._transform.position - this._transformPlayer.position;
-				vector.Normalize();
+				Vector3 angle2point = this._transform.position - this._transformPlayer.position;
+				angle2point.Normalize();
 				// Subtracting 90 degrees turns the sprite's up axis to face away from the player
 				// along the offset vector.
-				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector.y, vector.x) * Mathf.Rad2Deg - 90f);
+				this.angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(angle2point.y, angle2point.x) * Mathf.Rad2Deg - 90f);
 				this.bTarget = false;
 			}
 			else
 			{
-				Vector3 vector2 = this._transform.position - this._transformPlayer.position;
-				vector2.Normalize();
-				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(vector2.y, vector2.x) * Mathf.Rad2Deg - 90f);
+				Vector3 angle2point = this._transform.position - this._transformPlayer.position;
+				angle2point.Normalize();
+				this._angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(angle2point.y, angle2point.x) * Mathf.Rad2Deg - 90f);
 				// DeltaAngle wraps the difference at ±180, so the turret turns the short way.
-				float num = Mathf.DeltaAngle(this.angle2bullet.z, this._angle2bullet.z);
-				num = Mathf.Clamp(num, -0.3f, 0.3f);
-				this._angle2bullet = this.angle2bullet + Vector3.forward * num;
+				float turn = Mathf.DeltaAngle(this.angle2bullet.z, this._angle2bullet.z);
+				turn = Mathf.Clamp(turn, -0.3f, 0.3f);
+				this._angle2bullet = this.angle2bullet + Vector3.forward * turn;
 				this.angle2bullet = this._angle2bullet;
 			}
 			this._transform.rotation = Quaternion.Euler(this.angle2bullet);

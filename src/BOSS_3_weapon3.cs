@@ -52,9 +52,9 @@ public class BOSS_3_weapon3 : MonoBehaviour
 		}
 		if (_object.CompareTag(Tags.rocket_player))
 		{
-			Missile component = _object.GetComponent<Missile>();
-			this.DecreaseHealth(component.Damage);
-			component.TriggerEnemy();
+			Missile missile = _object.GetComponent<Missile>();
+			this.DecreaseHealth(missile.Damage);
+			missile.TriggerEnemy();
 		}
 		if (_object.CompareTag(Tags.bullet_ice_player))
 		{
