@@ -110,9 +110,9 @@ public class WeaponLightningBolt : MonoBehaviour
 	{
 		this.timeCheckEnemy = 0.5f;
 		// Starting best distance of 100 means targets farther than 100 units are never picked.
-		float num = 100f;
-		float num2 = 0f;
-		int num3 = -1;
+		float bestDistance = 100f;
+		float distance = 0f;
+		int nearest = -1;
 		for (int i = 0; i < this.EnemyInRange.Count; i++)
 		{
 			// Removing while iterating: i-- keeps the index on the element that shifted into slot
@@ -125,12 +125,12 @@ public class WeaponLightningBolt : MonoBehaviour
 		}
 		for (int j = 0; j < this.EnemyInRange.Count; j++)
 		{
-			num2 = Vector2.Distance(this.EnemyInRange[j].transform.position, base.transform.position);
+			distance = Vector2.Distance(this.EnemyInRange[j].transform.position, base.transform.position);
 			// <= makes the later entry win on equal distance.
-			if (num2 <= num)
+			if (distance <= bestDistance)
 			{
-				num3 = j;
-				num = num2;
+				nearest = j;
+				bestDistance = distance;
 			}
 		}
 		if (this._CoroutineAttackEnemy != null)
@@ -145,11 +145,11 @@ public class WeaponLightningBolt : MonoBehaviour
 		{
 			base.StopCoroutine(this._CoroutineAttackBoss);
 		}
-		if (num3 > -1)
+		if (nearest > -1)
 		{
-			if (this.EnemyInRange[num3] != null && this.EnemyInRange[num3].activeSelf)
+			if (this.EnemyInRange[nearest] != null && this.EnemyInRange[nearest].activeSelf)
 			{
-				this.EndPos.parent = this.EnemyInRange[num3].transform;
+				this.EndPos.parent = this.EnemyInRange[nearest].transform;
 				this.EndPos.localPosition = Vector3.zero;
 			}
 			else
@@ -158,7 +158,7 @@ public class WeaponLightningBolt : MonoBehaviour
 			}
 			// Targets above y = 5 get the bolt drawn to them but no damage coroutine, which keeps
 			// parts that are still flying in from being hit.
-			if (this.EnemyInRange[num3].transform.position.y > 5f)
+			if (this.EnemyInRange[nearest].transform.position.y > 5f)
 			{
 				return;
 			}
@@ -168,19 +168,19 @@ public class WeaponLightningBolt : MonoBehaviour
 			{
 				return;
 			}
-			if (this.EnemyInRange[num3].GetComponent<Enemy>() != null)
+			if (this.EnemyInRange[nearest].GetComponent<Enemy>() != null)
 			{
-				this._CoroutineAttackEnemy = this.AttackEnemy(this.EnemyInRange[num3]);
+				this._CoroutineAttackEnemy = this.AttackEnemy(this.EnemyInRange[nearest]);
 				base.StartCoroutine(this._CoroutineAttackEnemy);
 			}
-			else if (this.EnemyInRange[num3].GetComponent<MediumEnemyManager>() != null)
+			else if (this.EnemyInRange[nearest].GetComponent<MediumEnemyManager>() != null)
 			{
-				this._CoroutineAttackMediumEnemy = this.AttackMediumEnemy(this.EnemyInRange[num3]);
+				this._CoroutineAttackMediumEnemy = this.AttackMediumEnemy(this.EnemyInRange[nearest]);
 				base.StartCoroutine(this._CoroutineAttackMediumEnemy);
 			}
-			else if (this.EnemyInRange[num3].GetComponent<BossPointManager>().parentBoss.GetComponent<HealthBossManager>() != null)
+			else if (this.EnemyInRange[nearest].GetComponent<BossPointManager>().parentBoss.GetComponent<HealthBossManager>() != null)
 			{
-				this._CoroutineAttackBoss = this.AttackBoss(this.EnemyInRange[num3].GetComponent<BossPointManager>().parentBoss);
+				this._CoroutineAttackBoss = this.AttackBoss(this.EnemyInRange[nearest].GetComponent<BossPointManager>().parentBoss);
 				base.StartCoroutine(this._CoroutineAttackBoss);
 			}
 		}
@@ -196,9 +196,9 @@ public class WeaponLightningBolt : MonoBehaviour
 	/// </summary>
 	private void CheckMediumEnemyNeareat()
 	{
-		float num = 100f;
-		float num2 = 0f;
-		int num3 = -1;
+		float bestDistance = 100f;
+		float distance = 0f;
+		int nearest = -1;
 		for (int i = 0; i < this.EnemyInRange.Count; i++)
 		{
 			if (!this.EnemyInRange[i].activeSelf)
@@ -209,29 +209,29 @@ public class WeaponLightningBolt : MonoBehaviour
 		}
 		for (int j = 0; j < this.EnemyInRange.Count; j++)
 		{
-			num2 = Vector2.Distance(this.EnemyInRange[j].transform.position, base.transform.position);
-			if (num2 <= num)
+			distance = Vector2.Distance(this.EnemyInRange[j].transform.position, base.transform.position);
+			if (distance <= bestDistance)
 			{
-				num3 = j;
-				num = num2;
+				nearest = j;
+				bestDistance = distance;
 			}
 		}
 		if (this._CoroutineAttackMediumEnemy != null)
 		{
 			base.StopCoroutine(this._CoroutineAttackMediumEnemy);
 		}
-		if (num3 > -1)
+		if (nearest > -1)
 		{
-			if (this.EnemyInRange[num3] != null && this.EnemyInRange[num3].activeSelf)
+			if (this.EnemyInRange[nearest] != null && this.EnemyInRange[nearest].activeSelf)
 			{
-				this.EndPos.parent = this.EnemyInRange[num3].transform;
+				this.EndPos.parent = this.EnemyInRange[nearest].transform;
 				this.EndPos.localPosition = Vector3.zero;
 			}
 			else
 			{
 				this.SetDefaultEndPoint();
 			}
-			this._CoroutineAttackMediumEnemy = this.AttackMediumEnemy(this.EnemyInRange[num3]);
+			this._CoroutineAttackMediumEnemy = this.AttackMediumEnemy(this.EnemyInRange[nearest]);
 			base.StartCoroutine(this._CoroutineAttackMediumEnemy);
 		}
 		else
