@@ -66,45 +66,45 @@ public class TestCrash : MonoBehaviour
 	/// </summary>
 	private void CollectGameobject()
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag(Tags.chicken);
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] objects = GameObject.FindGameObjectsWithTag(Tags.chicken);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[i]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag(Tags.coin);
-		for (int j = 0; j < array.Length; j++)
+		objects = GameObject.FindGameObjectsWithTag(Tags.coin);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[j]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag(Tags.bullet_player);
-		for (int k = 0; k < array.Length; k++)
+		objects = GameObject.FindGameObjectsWithTag(Tags.bullet_player);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[k]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag(Tags.bullet_ice_player);
-		for (int l = 0; l < array.Length; l++)
+		objects = GameObject.FindGameObjectsWithTag(Tags.bullet_ice_player);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[l]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag(Tags.bullet_sin_player);
-		for (int m = 0; m < array.Length; m++)
+		objects = GameObject.FindGameObjectsWithTag(Tags.bullet_sin_player);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[m]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag(Tags.laser_player);
-		for (int n = 0; n < array.Length; n++)
+		objects = GameObject.FindGameObjectsWithTag(Tags.laser_player);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[n]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag(Tags.bulletenemy);
-		for (int num = 0; num < array.Length; num++)
+		objects = GameObject.FindGameObjectsWithTag(Tags.bulletenemy);
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[num]);
+			SimplePool.Despawn(objects[i]);
 		}
-		array = GameObject.FindGameObjectsWithTag("explorebullet");
-		for (int num2 = 0; num2 < array.Length; num2++)
+		objects = GameObject.FindGameObjectsWithTag("explorebullet");
+		for (int i = 0; i < objects.Length; i++)
 		{
-			SimplePool.Despawn(array[num2]);
+			SimplePool.Despawn(objects[i]);
 		}
 	}
     }
